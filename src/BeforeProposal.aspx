@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeFile="BeforeProposal.aspx.cs" Inherits="Project_BeforeProposal" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"></head>
+<head runat="server"><meta charset="utf-8" /></head>
 <body>
 <form id="form1" runat="server">
 <p>提交项目提案前，请仔细阅读创建项目的协议。</p>

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeFile="Project_CreationCodeCheck.aspx.cs" Inherits="Project_CreationCodeCheck" %>
 <!DOCTYPE html>
 <html>
-<head><title>创建码</title></head>
+<head><meta charset="utf-8" /><title>创建码</title></head>
 <body>
 <form id="form1" runat="server">
 创建码：<asp:TextBox ID="txtCreationCode" runat="server" />

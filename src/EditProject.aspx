@@ -2,7 +2,7 @@
 <%@ Import Namespace="System.Data" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"></head>
+<head runat="server"><meta charset="utf-8" /></head>
 <body>
 <form id="form1" runat="server" enctype="multipart/form-data">
 <% QuasaLia.WAModel.Projects.Project p = CurrentProject ?? new QuasaLia.WAModel.Projects.Project(); %>

@@ -3,7 +3,7 @@
 <%@ Register Src="~/UserControls/ProjectItem.ascx" TagName="ProjectItem" TagPrefix="uc" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"></head>
+<head runat="server"><meta charset="utf-8" /></head>
 <body>
 <form id="form1" runat="server">
 <uc:ProjectTitle ID="pt1" runat="server" />

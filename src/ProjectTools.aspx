@@ -2,7 +2,7 @@
 <%@ Register Src="~/UserControls/ProjectTitle.ascx" TagName="ProjectTitle" TagPrefix="uc" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"></head>
+<head runat="server"><meta charset="utf-8" /></head>
 <body>
 <form id="form1" runat="server">
 <asp:HiddenField ID="hfQuasaLias" runat="server" />

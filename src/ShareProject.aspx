@@ -2,7 +2,7 @@
 <%@ Register Src="~/UserControls/CompanyItem.ascx" TagName="CompanyItem" TagPrefix="uc" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"></head>
+<head runat="server"><meta charset="utf-8" /></head>
 <body>
 <form id="form1" runat="server">
 <asp:Image ID="imgShowing" runat="server" />

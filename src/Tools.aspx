@@ -1,1 +1,1 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeFile="Project_Tools.aspx.cs" Inherits="Project_Tools" ContentType="application/javascript" ValidateRequest="false" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="Project_Tools.aspx.cs" Inherits="Project_Tools" ContentType="application/javascript; charset=utf-8" ValidateRequest="false" %>

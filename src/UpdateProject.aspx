@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeFile="UpdateProject.aspx.cs" Inherits="Project_UpdateProject" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"></head>
+<head runat="server"><meta charset="utf-8" /></head>
 <body>
 <form id="form1" runat="server">
 <asp:GridView ID="gvUpdateList" runat="server" AutoGenerateColumns="false" OnRowCommand="gvUpdateList_RowCommand">

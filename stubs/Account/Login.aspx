@@ -13,6 +13,7 @@
     }
 </script>
 <html>
+<head><meta charset="utf-8" /></head>
 <body>
 <form method="get">
 <p>Signed in: <%: Session["CurrentUser"] == null ? "nobody" : ((WACommon.Web.WebUser)Session["CurrentUser"]).DisplayName %></p>
