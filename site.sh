@@ -7,6 +7,7 @@ cd "$(dirname "$0")"
 root=$(pwd)
 port=$(sed -n 's|.*key="WASite" value="http://127.0.0.1:\([0-9]*\)".*|\1|p' src/web.config)
 fcgi=$((port + 1))
+mail=$(sed -n 's|.*pickupDirectoryLocation="\([^"]*\)".*|\1|p' src/web.config)
 
 cluster=$(pg_lsclusters -h | head -n 1 | cut -d' ' -f1,2)
 pg_ctlcluster $cluster start 2>/dev/null || true
@@ -17,7 +18,7 @@ pg() { runuser -u postgres -- psql -v ON_ERROR_STOP=1 -qtA "$@"; }
 
 for p in lib/WADAL lib/WACommon stubs/Bingo.Infrastructure; do dotnet build -nologo -v q "$p"; done
 ln -sfn ../stubs/Account src/Account
-mkdir -p src/ProjectPics /tmp/wa-mail
+mkdir -p src/ProjectPics "$mail"
 
 pkill -f "fastcgi-mono-server4.exe.*tcp:127.0.0.1:$fcgi" || true
 [ -f /tmp/wa-nginx.pid ] && nginx -c /tmp/wa-nginx.conf -s stop 2>/dev/null || true
