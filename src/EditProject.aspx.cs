@@ -12,7 +12,7 @@ using QuasaLia.WACommon.Log;
 using QuasaLia.WADAL.Common;
 using QuasaLia.WADAL.Management;
 
-public partial class Project_EditProject : System.Web.UI.Page
+public partial class Project_EditProject : WACommon.Web.BasePage
 {
     QuasaLia.WADAL.Projects.ProjectReward rewardDAL = new QuasaLia.WADAL.Projects.ProjectReward();
     QuasaLia.WADAL.Projects.Project projectDAL = new QuasaLia.WADAL.Projects.Project();
@@ -105,6 +105,8 @@ public partial class Project_EditProject : System.Web.UI.Page
 						model = new QuasaLia.WAModel.Projects.ProjectReward();
 					else
 						model = rewardDAL.GetModel(rjv.rewardid);
+					if (model == null || model.ProjectID != CurrentProject.ProjectID)
+						model = new QuasaLia.WAModel.Projects.ProjectReward();
 					model.Amount = rjv.amount;
 					model.Description = rjv.description;
 					model.ProjectID = CurrentProject.ProjectID;
@@ -167,6 +169,8 @@ public partial class Project_EditProject : System.Web.UI.Page
         if (!IsPostBack && Request["ProjectID"] != null)
         {
             QuasaLia.WAModel.Projects.Project p = projectDAL.GetModel(Int32.Parse(Request["ProjectID"]));
+            if (p.UserID != CurrentUser.UserId)
+                Response.Redirect("../Account/Login.aspx?MainTab=UserLogin");
             CurrentProject = p;
             lblProjectName.Text = p.ProjectName;
             lblProjectAddr.Text = locDAL.GetLocationByCityID(p.CityCode);

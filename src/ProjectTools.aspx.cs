@@ -81,7 +81,7 @@ public partial class Project_ProjectTools : System.Web.UI.Page
                         QuasaLia.WAModel.Projects.Project p = projectDAL.GetModel(temp);
                         pt1.Project = p;
 
-                        this.Title = p.ADContent;
+                        this.Title = HttpUtility.HtmlEncode(p.ADContent);
                         ADPhoto = p.ADPhoto;
 
                         ShowProjectModel();
@@ -120,18 +120,18 @@ public partial class Project_ProjectTools : System.Web.UI.Page
     {
         ProjectShowModel p = projectDAL.GetProjectShowModelList("project.ProjectID=" + ProjectID, 1, 1)[0];
         ProjectModel = p;
-        lblProjectName1.Text = p.ProjectName;
+        lblProjectName1.Text = HttpUtility.HtmlEncode(p.ProjectName);
         lblDueDays1.Text = p.DueDays.ToString();
         lblProjectBackPercentage1.Text = p.TotalBackPercentage.ToString();
         lblTotalBackAmount1.Text = p.TotalBack.ToString();
 
         lblBackCount2.Text = p.TotalBackCount.ToString();
         lblDueDays2.Text = p.DueDays.ToString();
-        lblProjectAddr2.Text = p.Address;
-        lblProjectCategory2.Text = p.Category;
-        lblProjectDesc2.Text = p.ProjectDescription;
-        lblProjectName2.Text = p.ProjectName;
-        lblProjectOwner2.Text = p.UserName;
+        lblProjectAddr2.Text = HttpUtility.HtmlEncode(p.Address);
+        lblProjectCategory2.Text = HttpUtility.HtmlEncode(p.Category);
+        lblProjectDesc2.Text = HttpUtility.HtmlEncode(p.ProjectDescription);
+        lblProjectName2.Text = HttpUtility.HtmlEncode(p.ProjectName);
+        lblProjectOwner2.Text = HttpUtility.HtmlEncode(p.UserName);
         lblTotalBack2.Text = p.TotalBack.ToString();
         lblTotalBackPercentage2.Text = p.TotalBackPercentage.ToString();
     }

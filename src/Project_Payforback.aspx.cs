@@ -107,21 +107,21 @@ public partial class Project_Payforback : BasePage
 
         ProjectID = project.ProjectID;
 
-        Title = project.ADContent;
+        Title = HttpUtility.HtmlEncode(project.ADContent);
         ADPhoto = project.ADPhoto;
 
-        hylProjectName.Text = project.ProjectName;
+        hylProjectName.Text = HttpUtility.HtmlEncode(project.ProjectName);
         hylProjectName.NavigateUrl = "ProjectDetail.aspx?ProjectID=" + project.ProjectID;
         hylProject.NavigateUrl = "ProjectDetail.aspx?ProjectID=" + project.ProjectID;
 
         imgProject.ImageUrl = "ProjectPics/" + project.CreationCode + project.CategoryID + project.UserID + "105X80.jpg";
 
-        string ownerNickName = userDAL.GetModel(project.UserID).NickName;
+        string ownerNickName = HttpUtility.HtmlEncode(userDAL.GetModel(project.UserID).NickName);
 
         lblProjectOwner2.Text = ownerNickName;
 
         lblAmount.Text = "￥" + back.Amount.ToString();
-        hylProjectNameTitle.Text = project.ProjectName;
+        hylProjectNameTitle.Text = HttpUtility.HtmlEncode(project.ProjectName);
         hylProjectNameTitle.NavigateUrl = "../Project/ProjectDetail.aspx?ProjectID=" + project.ProjectID;
 
         lblDueDate.Text = project.DueDate.Value.ToString();
@@ -141,6 +141,7 @@ public partial class Project_Payforback : BasePage
             lblBackDesc.Attributes.Add("title",lblBackDesc.Text.Trim());
             lblBackDesc.Text = lblBackDesc.Text.Substring(0, 67) + "...";
         }
+        lblBackDesc.Text = HttpUtility.HtmlEncode(lblBackDesc.Text);
 
         hylEdit.NavigateUrl = "BackProject.aspx?BackID=" + back.BackID;
 

@@ -32,7 +32,7 @@ public partial class Project_Tools : Page
                 {
                     OutputStyle();
                     Response.Write("  document.write(' <div class=\"webget_priview1\"> ');");
-                    Response.Write("  document.write('               <p><a href=\"" + System.Configuration.ConfigurationManager.AppSettings["WASite"].ToString() + "/Project/ProjectDetail.aspx?ProjectID=" + ProjectShow.ProjectID + "\">" + ProjectShow.ProjectName + "</a></p> ');");
+                    Response.Write("  document.write('               <p><a href=\"" + System.Configuration.ConfigurationManager.AppSettings["WASite"].ToString() + "/Project/ProjectDetail.aspx?ProjectID=" + ProjectShow.ProjectID + "\">" + EncodeForDocumentWrite(ProjectShow.ProjectName) + "</a></p> ');");
                     Response.Write("  document.write('               <img src=\"" + EncodeForDocumentWrite(Request["ImageUrl"]) + "\" width=\"200\" height=\"150\" /> ');");
                     Response.Write("  document.write('                 <p class=\"webget_priview1_desc\"> ');");
                     Response.Write("  document.write('                     <a href=\"" + System.Configuration.ConfigurationManager.AppSettings["WASite"].ToString() + "/Project/BackProject.aspx?ProjectID=" + ProjectShow.ProjectID + "\"> ');");
@@ -66,12 +66,12 @@ public partial class Project_Tools : Page
                     Response.Write("  document.write('      <div class=\"webget_priview2\" runat=\"server\" id=\"divPreview2\"> ');");
                     Response.Write("  document.write('           <div class=\"webget_priview2_avatar\"><img width=280 height=210 src=\"" + EncodeForDocumentWrite(Request["ImageUrl"]) + "\" /></div> ');");
                     Response.Write("  document.write('            <div class=\"webget_priview2_meta\"> ');");
-                    Response.Write("  document.write('                <b class=\"webget_priview2_name\">" + ProjectShow.ProjectName + "</b><br /> ');");
-                    Response.Write("  document.write('                <span style=\"color:#999;\">由" + ProjectShow.UserName + "创建</span> ');");
-                    Response.Write("  document.write('            <p class=\"webget_priview2_desc\">" + ProjectShow.ProjectDescription + "</p> ');");                    
+                    Response.Write("  document.write('                <b class=\"webget_priview2_name\">" + EncodeForDocumentWrite(ProjectShow.ProjectName) + "</b><br /> ');");
+                    Response.Write("  document.write('                <span style=\"color:#999;\">由" + EncodeForDocumentWrite(ProjectShow.UserName) + "创建</span> ');");
+                    Response.Write("  document.write('            <p class=\"webget_priview2_desc\">" + EncodeForDocumentWrite(ProjectShow.ProjectDescription) + "</p> ');");                    
                     Response.Write("  document.write('          <p> ');");
-                    Response.Write("  document.write('            <a class=\"webget_priview2_addr\" href=\"#\">" + ProjectShow.Address + "</a> ');");
-                    Response.Write("  document.write('            <a class=\"webget_priview2_class\" href=\"#\">" + ProjectShow.Category + "</a><!-- ');");
+                    Response.Write("  document.write('            <a class=\"webget_priview2_addr\" href=\"#\">" + EncodeForDocumentWrite(ProjectShow.Address) + "</a> ');");
+                    Response.Write("  document.write('            <a class=\"webget_priview2_class\" href=\"#\">" + EncodeForDocumentWrite(ProjectShow.Category) + "</a><!-- ');");
                     Response.Write("  document.write('             <a style=\"position:relative; right:-150px; bottom:-2px;\"><img src=\"" + System.Configuration.ConfigurationManager.AppSettings["WASite"].ToString() + "/images/powerby.png\" width=\"100\" height=\"26\" /></a>--> ');");
                     Response.Write("  document.write('           </p> ');");
                     Response.Write("  document.write('           <div class=\"webget_priview2_process\"> ');");

@@ -74,6 +74,9 @@ public partial class Project_UpdateProject : WACommon.Web.BasePage
                 int temp = 0;
                 if (int.TryParse(Request["ProjectID"], out temp))
                 {
+                    QuasaLia.WAModel.Projects.Project p = new QuasaLia.WADAL.Projects.Project().GetModel(temp);
+                    if (p == null || p.UserID != CurrentUser.UserId)
+                        Response.Redirect("../Account/Login.aspx?MainTab=UserLogin");
                     ProjectID = temp;
                     ShowUpdateList();
                 }
@@ -149,6 +152,7 @@ public partial class Project_UpdateProject : WACommon.Web.BasePage
         catch (Exception ex)
         {
             Logger.WriteErrorLog("保存项目更新出错:" + ex);
+            ClientScript.RegisterClientScriptBlock(typeof(System.Web.UI.Page), "saveupdatefailed", "<script>alert('保存项目更新出错，请重试！');</script>");
         }
     }
 

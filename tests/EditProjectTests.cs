@@ -21,10 +21,24 @@ public class EditProjectTests : SiteTest
         };
     }
 
+    async Task<Page> Open()
+    {
+        await SignIn(1);
+        return await Get(Url);
+    }
+
+    [Fact]
+    public async Task SignedOutOrNotTheOwner_GoesToLogin()
+    {
+        Assert.Equal(Address + "/Account/Login.aspx?MainTab=UserLogin", (await Get(Url)).Location);
+        await SignIn(2);
+        Assert.Equal(Address + "/Account/Login.aspx?MainTab=UserLogin", (await Get(Url)).Location);
+    }
+
     [Fact]
     public async Task Show_FillsTheProjectItsHelpTextsRewardsFaqsAndAdPhotos()
     {
-        string html = (await Get(Url)).Html;
+        string html = (await Open()).Html;
         string help = (string)Execute("SELECT string_agg(Content, '|') FROM pagemaintenance WHERE PageKey LIKE 'PROJECT\\_CREATE\\_EDIT\\_%'");
         Assert.Equal(5, help.Split('|').Length);
         foreach (string text in help.Split('|').Concat(new[] { ">Smart Pot<", ">广东 深圳<", ">editor-li<", ">科技<", ">A pot that waters itself<", ">Detail of the pot<",
@@ -38,7 +52,7 @@ public class EditProjectTests : SiteTest
     [Fact]
     public async Task Save_DeletesUpdatesAndAddsRewards_ReplacesFaqsInOrderAndAdPhotos_UpdatesTexts()
     {
-        Page result = await PostBack(await Get(Url), Save("""
+        Page result = await PostBack(await Open(), Save("""
             [{"rewardid":1,"amount":700,"description":"T-shirt XL","quantity":8},
              {"rewardid":3,"amount":50,"description":"Postcard","quantity":5},
              {"rewardid":0,"amount":200,"description":"Poster","quantity":20}]
@@ -49,10 +63,18 @@ public class EditProjectTests : SiteTest
     }
 
     [Fact]
+    public async Task Save_ARewardIdOfAnotherProjectOrOfNone_AddsANewReward()
+    {
+        Execute("INSERT INTO projectreward (ProjectID, Amount, Description, Quantity) VALUES (2, 5, 'Other', 1)");
+        await PostBack(await Open(), Save("""[{"rewardid":4,"amount":9,"description":"Mine","quantity":1},{"rewardid":99,"amount":8,"description":"Gone","quantity":2}]"""));
+        Assert.Equal("4:2:Other|5:1:Mine|6:1:Gone", Execute("SELECT string_agg(RewardID || ':' || ProjectID || ':' || Description, '|' ORDER BY RewardID) FROM projectreward"));
+    }
+
+    [Fact]
     public async Task Save_FailingInsideTheTransaction_LeavesTheProjectAsItWas()
     {
         object before = Execute(Snapshot);
-        Page result = await PostBack(await Get(Url), Save("""[{"rewardid":1,"amount":700,"description":"T-shirt XL","quantity":8},{"rewardid":999,"amount":1,"description":"gone","quantity":1}]"""));
+        Page result = await PostBack(await Open(), Save("""[{"rewardid":1,"amount":700,"description":"T-shirt XL","quantity":8},{"rewardid":0,"amount":100000000000000000,"description":"too much","quantity":1}]"""));
         Assert.Equal(HttpStatusCode.InternalServerError, result.Status);
         Assert.Equal(before, Execute(Snapshot));
     }
@@ -63,7 +85,7 @@ public class EditProjectTests : SiteTest
         string folder = Path.Combine(Root, "src", "ProjectPics");
         foreach (string old in Directory.GetFiles(folder, "C111*"))
             File.Delete(old);
-        Page result = await PostBack(await Get(Url), new(), "ProjectAvatar", File.ReadAllBytes(Path.Combine(Root, "tests", "avatar.jpg")));
+        Page result = await PostBack(await Open(), new(), "ProjectAvatar", File.ReadAllBytes(Path.Combine(Root, "tests", "avatar.jpg")));
         Assert.StartsWith("<script>parent.callbackUpload({", result.Html);
         Assert.True(File.Exists(Path.Combine(folder, "C111_Original.jpg")));
         foreach (var (width, height) in new[] { (280, 210), (200, 150), (140, 105), (105, 80) })

@@ -21,6 +21,17 @@ public class PayforbackTests : SiteTest
     }
 
     [Fact]
+    public async Task Show_EncodesATagInTheOwnersNameTheRewardAndTheTitle()
+    {
+        Execute("UPDATE users SET NickName = '<u>al</u>' WHERE UserID=1; UPDATE projectreward SET Description = '<i>T</i>' WHERE RewardID=1;"
+            + "UPDATE project SET ADContent = '</title><i>' WHERE ProjectID=1");
+        string html = (await Get("Payforback.aspx?BackID=1")).Html;
+        Assert.Contains("lblProjectOwner2\">&lt;u&gt;al&lt;/u&gt;<", html);
+        Assert.Contains("lblBackDesc\">￥600.00, &lt;i&gt;T&lt;/i&gt;<", html);
+        Assert.Contains("&lt;/title&gt;&lt;i&gt;", html);
+    }
+
+    [Fact]
     public async Task Message_SignedIn_IsStoredForTheOwnerAndTheBoxCleared()
     {
         await SignIn(2);

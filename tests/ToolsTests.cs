@@ -30,4 +30,14 @@ public class ToolsTests : SiteTest
         string script = (await Get("Tools.aspx?ToolType=PV3&ProjectID=1&ImageUrl=" + Uri.EscapeDataString("x'<b>"))).Html;
         Assert.Contains("src=\"x&#39;&lt;b&gt;\"", script);
     }
+
+    [Fact]
+    public async Task WidgetAndToolsPage_EncodeAQuoteOrATagInTheProjectsTexts()
+    {
+        Execute("UPDATE project SET ProjectName = 'Pot''s <i>' WHERE ProjectID=1; UPDATE users SET NickName = '<u>al</u>' WHERE UserID=1");
+        string script = (await Get("Tools.aspx?ToolType=PV2&ProjectID=1")).Html;
+        Assert.Contains("webget_priview2_name\">Pot&#39;s &lt;i&gt;</b>", script);
+        Assert.Contains("由&lt;u&gt;al&lt;/u&gt;创建", script);
+        Assert.Contains("lblProjectOwner2\">&lt;u&gt;al&lt;/u&gt;<", (await Get("ProjectTools.aspx?ProjectID=1")).Html);
+    }
 }

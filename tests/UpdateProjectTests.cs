@@ -16,8 +16,10 @@ public class UpdateProjectTests : SiteTest
     }
 
     [Fact]
-    public async Task SignedOut_GoesToLogin()
+    public async Task SignedOutOrNotTheOwner_GoesToLogin()
     {
+        Assert.Equal(Address + "/Account/Login.aspx?MainTab=UserLogin", (await Get(Url)).Location);
+        await SignIn(2);
         Assert.Equal(Address + "/Account/Login.aspx?MainTab=UserLogin", (await Get(Url)).Location);
     }
 
