@@ -30,9 +30,7 @@ public class EditProjectTests : SiteTest
     [Fact]
     public async Task SignedOutOrNotTheOwner_GoesToLogin()
     {
-        Assert.Equal(Address + "/Account/Login.aspx?MainTab=UserLogin", (await Get(Url)).Location);
-        await SignIn(2);
-        Assert.Equal(Address + "/Account/Login.aspx?MainTab=UserLogin", (await Get(Url)).Location);
+        await AssertOnlyTheOwnerGetsIn(Url);
     }
 
     [Fact]

@@ -52,6 +52,14 @@ public abstract class SiteTest
         return Get("Account/Login.aspx?UserID=" + userId);
     }
 
+    /// <summary>Opens the page signed out, then as user 2, who owns no project of data.sql: both go to Login.</summary>
+    protected async Task AssertOnlyTheOwnerGetsIn(string path)
+    {
+        Assert.Equal(Address + "/Account/Login.aspx?MainTab=UserLogin", (await Get(path)).Location);
+        await SignIn(2);
+        Assert.Equal(Address + "/Account/Login.aspx?MainTab=UserLogin", (await Get(path)).Location);
+    }
+
     /// <summary>Posts the page's form back: its hidden fields, then the given fields; with a file, as multipart.</summary>
     protected Task<Page> PostBack(Page page, Dictionary<string, string> fields, string fileField = null, byte[] file = null)
     {

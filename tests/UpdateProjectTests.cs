@@ -18,9 +18,7 @@ public class UpdateProjectTests : SiteTest
     [Fact]
     public async Task SignedOutOrNotTheOwner_GoesToLogin()
     {
-        Assert.Equal(Address + "/Account/Login.aspx?MainTab=UserLogin", (await Get(Url)).Location);
-        await SignIn(2);
-        Assert.Equal(Address + "/Account/Login.aspx?MainTab=UserLogin", (await Get(Url)).Location);
+        await AssertOnlyTheOwnerGetsIn(Url);
     }
 
     [Fact]
