@@ -70,9 +70,9 @@ public partial class Project_EditProject : WACommon.Web.BasePage
 			SetADInfo();
 			SetEmailInfo();
 			string rewardInfo = Request["RewardInfo"];
-			List<RewardJOSNEditView> rewardInfoList = JSON.parse<List<RewardJOSNEditView>>(rewardInfo);
+			List<RewardJSONEditView> rewardInfoList = JSON.parse<List<RewardJSONEditView>>(rewardInfo);
 			string faqInfo = Request["FAQInfo"];
-			List<FAQJOSNView> faqInfoList = JSON.parse<List<FAQJOSNView>>(faqInfo);
+			List<FAQJSONView> faqInfoList = JSON.parse<List<FAQJSONView>>(faqInfo);
 
 			string adInfo = Request["ADInfo"];
 			List<ADView> adInfoList = JSON.parse<List<ADView>>(adInfo);
@@ -83,7 +83,7 @@ public partial class Project_EditProject : WACommon.Web.BasePage
 				foreach (DataRow dr in RewardInfoDT.Rows)
 				{
 					exists = false;
-					foreach (RewardJOSNEditView rjv in rewardInfoList)
+					foreach (RewardJSONEditView rjv in rewardInfoList)
 					{
 						if (dr["RewardID"].ToString() == rjv.rewardid.ToString())
 						{
@@ -98,7 +98,7 @@ public partial class Project_EditProject : WACommon.Web.BasePage
 
 				//保存or更新回报
 				QuasaLia.WAModel.Projects.ProjectReward model;
-				foreach (RewardJOSNEditView rjv in rewardInfoList)
+				foreach (RewardJSONEditView rjv in rewardInfoList)
 				{
 					model = null;
 					if (rjv.rewardid == 0)
@@ -129,7 +129,7 @@ public partial class Project_EditProject : WACommon.Web.BasePage
 				}
 				QuasaLia.WAModel.Projects.ProjectFAQ faq;
 				int index = 1;
-				foreach (FAQJOSNView fjv in faqInfoList)
+				foreach (FAQJSONView fjv in faqInfoList)
 				{
 					faq=new QuasaLia.WAModel.Projects.ProjectFAQ();
 					faq.Answer=fjv.answer;
@@ -253,7 +253,7 @@ public partial class Project_EditProject : WACommon.Web.BasePage
 	}
 }
 
-public class RewardJOSNEditView
+public class RewardJSONEditView
 {
 	public int rewardid { get; set; }
     public decimal amount { get; set; }

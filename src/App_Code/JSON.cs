@@ -8,7 +8,7 @@ public static class JSON
     }
 }
 
-public class FAQJOSNView
+public class FAQJSONView
 {
     public string title { get; set; }
     public string answer { get; set; }
