@@ -69,13 +69,10 @@ public partial class Project_EditProject : WACommon.Web.BasePage
 			SetDescription();
 			SetADInfo();
 			SetEmailInfo();
-			string rewardInfo = Request["RewardInfo"];
-			List<RewardJSONEditView> rewardInfoList = JSON.parse<List<RewardJSONEditView>>(rewardInfo);
-			string faqInfo = Request["FAQInfo"];
-			List<FAQJSONView> faqInfoList = JSON.parse<List<FAQJSONView>>(faqInfo);
+			List<RewardJSONEditView> rewardInfoList = JSON.parse<List<RewardJSONEditView>>(Request["RewardInfo"]);
+			List<FAQJSONView> faqInfoList = JSON.parse<List<FAQJSONView>>(Request["FAQInfo"]);
 
-			string adInfo = Request["ADInfo"];
-			List<ADView> adInfoList = JSON.parse<List<ADView>>(adInfo);
+			List<ADView> adInfoList = JSON.parse<List<ADView>>(Request["ADInfo"]);
 			using (TransactionScope ts = new TransactionScope())
 			{
 				//回报信息处理
@@ -100,7 +97,6 @@ public partial class Project_EditProject : WACommon.Web.BasePage
 				QuasaLia.WAModel.Projects.ProjectReward model;
 				foreach (RewardJSONEditView rjv in rewardInfoList)
 				{
-					model = null;
 					if (rjv.rewardid == 0)
 						model = new QuasaLia.WAModel.Projects.ProjectReward();
 					else
@@ -236,8 +232,7 @@ public partial class Project_EditProject : WACommon.Web.BasePage
 	{
 		CurrentProject.Description = Request["ProjectDesc"];
 		CurrentProject.DetailDesc = Request["ProjectDescDetail"];
-		string videoCode = Request["VideoCode"];
-		CurrentProject.VideoCode = videoCode;
+		CurrentProject.VideoCode = Request["VideoCode"];
 	}
 
 	private void SetADInfo()

@@ -70,15 +70,15 @@ public partial class Project_ProjectTools : System.Web.UI.Page
             {
                 try
                 {
-                    int temp = 0;
-                    if (int.TryParse(Request["ProjectID"], out temp))
+                    int projectId;
+                    if (int.TryParse(Request["ProjectID"], out projectId))
                     {
-                        ProjectID = temp;
+                        ProjectID = projectId;
 
                         hfQuasaLias.Value = ConfigurationManager.AppSettings["WASite"].ToString();
-                        hfProjectID.Value = temp.ToString();
+                        hfProjectID.Value = projectId.ToString();
 
-                        QuasaLia.WAModel.Projects.Project p = projectDAL.GetModel(temp);
+                        QuasaLia.WAModel.Projects.Project p = projectDAL.GetModel(projectId);
                         pt1.Project = p;
 
                         this.Title = HttpUtility.HtmlEncode(p.ADContent);

@@ -39,7 +39,7 @@ public partial class Project_ShareProject : BasePage
     {
         System.Data.DataTable dtPublishedProjects = projectDAL.GetList("Status='" + ProjectStatus.Published.ToString() + "' AND UserID=" + CurrentUser.UserId).Tables[0];
         System.Data.DataTable dtUnCheckedProposals = proposalDAL.GetList("Status='" + ProposalStatus.UnChecked.ToString() + "' AND UserID=" + CurrentUser.UserId).Tables[0];
-        System.Data.DataTable dtCreationCodes = pccDAL.GetList("UserID=" + CurrentUser.UserId + " AND IsUsed=" + 0).Tables[0];
+        System.Data.DataTable dtCreationCodes = pccDAL.GetList("UserID=" + CurrentUser.UserId + " AND IsUsed=0").Tables[0];
 
         if (dtPublishedProjects.Rows.Count > 0 || dtUnCheckedProposals.Rows.Count > 0 || dtCreationCodes.Rows.Count>0)
         {

@@ -41,7 +41,6 @@ public partial class Project_Tools : Page
                     Response.Write("  document.write('                   <img src=\"" + System.Configuration.ConfigurationManager.AppSettings["WASite"].ToString() + "/images/powerby.png\" width=\"100\" height=\"26\" align=\"right\" style=\"margin-top:20px; margin-right:-10px;\" /> ');");
                     Response.Write("  document.write('                 </p> ');");
                     Response.Write("  document.write('                 <p class=\"webget_priview1_meta\"> ');");
-                    Progress = 0;
                     if (ProjectShow.TotalBackPercentage > 100)
                     {
                         Progress = 100;
@@ -76,7 +75,6 @@ public partial class Project_Tools : Page
                     Response.Write("  document.write('           </p> ');");
                     Response.Write("  document.write('           <div class=\"webget_priview2_process\"> ');");
                     
-                    Progress = 0;
                     if (ProjectShow.TotalBackPercentage > 100)
                     {
                         Progress = 100;

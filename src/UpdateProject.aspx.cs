@@ -71,13 +71,13 @@ public partial class Project_UpdateProject : WACommon.Web.BasePage
             }
             if (Request["ProjectID"] != null)
             {
-                int temp = 0;
-                if (int.TryParse(Request["ProjectID"], out temp))
+                int projectId;
+                if (int.TryParse(Request["ProjectID"], out projectId))
                 {
-                    QuasaLia.WAModel.Projects.Project p = new QuasaLia.WADAL.Projects.Project().GetModel(temp);
+                    QuasaLia.WAModel.Projects.Project p = new QuasaLia.WADAL.Projects.Project().GetModel(projectId);
                     if (p == null || p.UserID != CurrentUser.UserId)
                         Response.Redirect("../Account/Login.aspx?MainTab=UserLogin");
-                    ProjectID = temp;
+                    ProjectID = projectId;
                     ShowUpdateList();
                 }
             }
@@ -106,8 +106,8 @@ public partial class Project_UpdateProject : WACommon.Web.BasePage
         {
             using (TransactionScope ts = new TransactionScope())
             {
-                int updateId=0;
-                QuasaLia.WAModel.Projects.ProjectUpdate pu = null;
+                int updateId;
+                QuasaLia.WAModel.Projects.ProjectUpdate pu;
                 if (EditingUpdateID == 0)
                 {
                     pu = new QuasaLia.WAModel.Projects.ProjectUpdate();
@@ -128,7 +128,6 @@ public partial class Project_UpdateProject : WACommon.Web.BasePage
                 ProjectUpdateEmail pue = new ProjectUpdateEmail(pu, "no-reply");
                 pue.AddEmailDatas("updateNumber", pu.Sequnce.ToString());
                 QuasaLia.WADAL.Projects.Project pDAL = new QuasaLia.WADAL.Projects.Project();
-                QuasaLia.WADAL.Users.User userDAL = new QuasaLia.WADAL.Users.User();
                 QuasaLia.WAModel.Projects.Project p = pDAL.GetModel(pu.ProjectID.Value);
                 pue.AddEmailDatas("projectName", p.ProjectName);
                 pue.AddEmailDatas("nickName", CurrentUser.DisplayName);
